@@ -1,0 +1,28 @@
+public enum EventType : uint {
+    DangerZone = 0,
+
+    Count
+}
+
+public delegate void EventDelegate();
+
+/// <summary>
+/// Static multicast delegates kept in one slot per EventType.
+/// </summary>
+public static class EventSystem {
+    /// <summary>
+    /// The enum's Count entry adds one spare slot to the array.
+    /// </summary>
+    private static EventDelegate[] _registrants = new EventDelegate [ System.Enum.GetValues( typeof( EventType ) ).Length ];
+
+    public static void RegisterDelegate( EventDelegate eventDelegate, EventType eventType ) {
+        _registrants[ ( int )eventType ] += eventDelegate;
+    }
+    public static void FireEvent( EventType eventType ) {
+        // Invoking an event with no registered delegates throws a NullReferenceException.
+        _registrants[ ( int )eventType ].Invoke();
+    }
+    public static void UnRegisterDelegate( EventDelegate eventDelegate, EventType eventType ) {
+        _registrants[ ( int )eventType ] -= eventDelegate;
+    }
+}
