@@ -1,17 +1,9 @@
-public enum EventType : uint {
-    DangerZone = 0,
-
-    Count
-}
-
-public delegate void EventDelegate();
-
 /// <summary>
 /// Static multicast delegates kept in one slot per EventType.
 /// </summary>
 public static class EventSystem {
     /// <summary>
-    /// The enum's Count entry adds one spare slot to the array.
+    /// One slot for each value of EventType (VariableHolder.cs).
     /// </summary>
     private static EventDelegate[] _registrants = new EventDelegate [ System.Enum.GetValues( typeof( EventType ) ).Length ];
 
