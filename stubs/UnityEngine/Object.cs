@@ -26,6 +26,17 @@ namespace UnityEngine {
             return clone as T;
         }
 
+        /// <summary>For the host's part: the components of type T on active objects.</summary>
+        public static T[] FindObjectsOfType<T>() {
+            List<T> found = new List<T>();
+            foreach (GameObject go in Engine.objects) {
+                if (go.activeInHierarchy) {
+                    found.AddRange(go.components.FindAll(c => c is T).ConvertAll(c => (T)(object)c));
+                }
+            }
+            return found.ToArray();
+        }
+
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         // Unity's rule: a destroyed object equals null and is false as a bool.
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
