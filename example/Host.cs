@@ -31,4 +31,16 @@ public static class Host {
     public static bool SceneIs(string name) => SceneManager.GetActiveScene().name == name;
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    /// <summary>A player's click on the button of that name, under parent if one is named.</summary>
+    public static void Click(string name, string parent = null) {
+        Transform within = parent == null ? null : GameObject.Find(parent).transform;
+        foreach (UnityEngine.UI.Button button in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()) {
+            if (button.name == name && (within == null || button.transform.parent == within)) {
+                button.Click();
+                return;
+            }
+        }
+        throw new ArgumentException("No active button " + name);
+    }
 }

@@ -19,7 +19,7 @@ public static class Program {
             Engine.Run(1f);
             Say("Dragged the shape from " + start + " to " + Player().position);
 
-            Host.Find<SplashScreen>("Play").StartApp();
+            Host.Click("Play");
             Engine.Frame();
             Engine.Frame();
             Say("Pressed Play: " + Scene() + ", stars " + Host.Find<Text>("Stars").text + ", perfect stars " + Host.Find<Text>("Perfect Stars").text);
@@ -27,11 +27,11 @@ public static class Program {
                 Say(Button(level));
             }
 
-            GameObject.Find("Tier 1").GetComponent<CheckStars>().ActivateTier();
+            Host.Click("Unlock", "Tier 1");
             Engine.Frame();
             Say("Unlocked Tier 1: " + Button(Host.Find<LevelMenu>("Level 1")));
 
-            Host.Find<LevelMenu>("Level 1").LoadLevel();
+            Host.Click("Level 1");
             Host.RunUntil(() => Host.SceneIs("Level 1"), 10f);
             Engine.Run(0.5f);
             Say("Opened Level 1: " + Scene() + ", " + LevelManager.instance.pointsTotal + " points, " + Count<AttracteeSetup>() + " attractees");
@@ -52,7 +52,7 @@ public static class Program {
             UserSettings settings = UserManager.SharedInstance().userSettings;
             Say("Stars: " + settings.normalStars + ", perfect stars: " + settings.perfectStars);
 
-            endScreen.LevelScreen();
+            Host.Click("Level Screen", "Buttons");
             Host.RunUntil(() => Host.SceneIs("_Level Screen"), 10f);
             Engine.Frame();
             Say("Back on " + Scene() + ": " + Button(Host.Find<LevelMenu>("Level 1")));

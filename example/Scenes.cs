@@ -39,7 +39,8 @@ public static class Scenes {
         manager.dangerousWallColor = new Color(0.7f, 0.2f, 0.3f);
 
         Player(true);
-        Make("Play", null, Vector3.zero, typeof(RectTransform), typeof(Button), typeof(SplashScreen));
+        GameObject play = Make("Play", null, Vector3.zero, typeof(RectTransform), typeof(SplashScreen));
+        OnClick(play, play.GetComponent<SplashScreen>().StartApp);
         Make("Frame Rate", null, Vector3.zero, typeof(SetFrameRate));
         GameObject fps = Make("FPS", null, Vector3.zero, typeof(RectTransform));
         fps.AddComponent<FPSCounter>().counterText = Label("Counter", fps.transform);
@@ -81,21 +82,27 @@ public static class Scenes {
         ChangeScene change = home.AddComponent<ChangeScene>();
         change.specificScene = "_Start Screen";
         change.saveLevelScreenPosition = true;
+        OnClick(home, change.LoadScene);
 
-        GameObject settings = Make("Settings", null, Vector3.zero, typeof(RectTransform), typeof(SettingsMenu));
+        SettingsMenu settings = Make("Settings", null, Vector3.zero, typeof(RectTransform)).AddComponent<SettingsMenu>();
         VolumeSlider("Music", settings.transform).isMusic = true;
         VolumeSlider("Effects", settings.transform).isSFX = true;
+        OnClick(Make("Settings Button", null, Vector3.zero, typeof(RectTransform)), settings.OpenMenu);
+        OnClick(Make("Close", settings.transform, Vector3.zero, typeof(RectTransform)), settings.CloseMenu);
 
-        Make("Info", null, Vector3.zero, typeof(RectTransform), typeof(Button), typeof(DisplayGameObject));
-        Make("Info Panel", null, Vector3.zero, typeof(RectTransform), typeof(Image)).SetActive(false);
+        GameObject panel = Make("Info Panel", null, Vector3.zero, typeof(RectTransform), typeof(Image));
+        panel.SetActive(false);
+        GameObject info = Make("Info", null, Vector3.zero, typeof(RectTransform), typeof(DisplayGameObject));
+        OnClick(info, () => info.GetComponent<DisplayGameObject>().ToggleActive(panel));
 
         Loading();
         Music("Menu Music", true);
     }
 
     static LevelMenu LevelButton(string name, Transform parent, float totalPoints, float starPoints, float multiplier) {
-        GameObject button = Make(name, parent, Vector3.zero, typeof(RectTransform), typeof(Button));
+        GameObject button = Make(name, parent, Vector3.zero, typeof(RectTransform));
         LevelMenu level = button.AddComponent<LevelMenu>();
+        OnClick(button, level.LoadLevel);
         level.sceneName = name;
         level.displayName = name;
         level.totalPoints = totalPoints;
@@ -125,7 +132,8 @@ public static class Scenes {
         stars.perfectStarsNeeded = perfectStarsNeeded;
         stars.starText = Label("Star Text", tier.transform);
         stars.perfectText = Label("Perfect Text", Make("Perfect Label", tier.transform, Vector3.zero, typeof(RectTransform)).transform);
-        stars.unlockGraphics = Make("Unlock", tier.transform, Vector3.zero, typeof(RectTransform), typeof(Button), typeof(Animator));
+        stars.unlockGraphics = Make("Unlock", tier.transform, Vector3.zero, typeof(RectTransform), typeof(Animator));
+        OnClick(stars.unlockGraphics, stars.ActivateTier);
         stars.unlockGraphics.SetActive(false);
         stars.specialBorder = Make("Special Border", tier.transform, Vector3.zero, typeof(RectTransform), typeof(CanvasGroup), typeof(SpecialBorder));
         stars.unlockSound = Clip("Unlock");
@@ -180,6 +188,8 @@ public static class Scenes {
         GameObject end = Make("End Screen", null, Vector3.zero, typeof(RectTransform));
         EndScreen endScreen = end.AddComponent<EndScreen>();
         endScreen.buttons = Make("Buttons", end.transform, Vector3.zero, typeof(RectTransform));
+        OnClick(Make("Retry", endScreen.buttons.transform, Vector3.zero, typeof(RectTransform)), endScreen.RetryLevel);
+        OnClick(Make("Level Screen", endScreen.buttons.transform, Vector3.zero, typeof(RectTransform)), endScreen.LevelScreen);
         endScreen.highscore = Make("Highscore", end.transform, Vector3.zero, typeof(RectTransform));
         endScreen.perfect = Make("Perfect", end.transform, Vector3.zero, typeof(RectTransform));
         endScreen.textToDisplay = Label("Score Text", end.transform);
@@ -192,6 +202,10 @@ public static class Scenes {
         PauseMenu pause = Make("Pause Menu", null, Vector3.zero, typeof(RectTransform), typeof(CanvasGroup)).AddComponent<PauseMenu>();
         pause.pause = new AudioMixerSnapshot { name = "Paused" };
         pause.normal = new AudioMixerSnapshot { name = "Normal" };
+        OnClick(Make("Pause", null, Vector3.zero, typeof(RectTransform)), pause.PauseGame);
+        OnClick(Make("Resume", pause.transform, Vector3.zero, typeof(RectTransform)), pause.ResumeGame);
+        OnClick(Make("Retry", pause.transform, Vector3.zero, typeof(RectTransform)), pause.Retry);
+        OnClick(Make("Level Screen", pause.transform, Vector3.zero, typeof(RectTransform)), pause.LevelScreen);
         GameObject bar = Make("Progress Bar", null, Vector3.zero, typeof(RectTransform));
         bar.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 20f);
         ProgressBar progress = bar.AddComponent<ProgressBar>();
@@ -315,6 +329,10 @@ public static class Scenes {
             renderer.sprite = blank;
         }
         return go;
+    }
+
+    static void OnClick(GameObject go, UnityEngine.Events.UnityAction call) {
+        (go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(call);
     }
 
     static Text Label(string name, Transform parent) => Make(name, parent, Vector3.zero, typeof(RectTransform), typeof(Text)).GetComponent<Text>();

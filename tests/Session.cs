@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,16 +12,23 @@ using Xunit;
 /// <summary>Starts each test on a fresh engine and a fresh game, as a new run of the app would, with the example's scenes.</summary>
 public abstract class Session {
     static readonly WebEndpoint endpoint = new WebEndpoint();
+    static readonly List<(FieldInfo field, object value)> initialStatics = new List<(FieldInfo, object)>();
+
+    static Session() {
+        foreach (Type type in typeof(LevelManager).Assembly.GetTypes()) {
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+                if (!field.IsLiteral && !field.IsInitOnly) {
+                    initialStatics.Add((field, field.GetValue(null)));
+                }
+            }
+        }
+    }
 
     protected Session() {
         Engine.Reset();
-        foreach (Type type in typeof(LevelManager).Assembly.GetTypes()) {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
-                if (!field.IsLiteral && !field.IsInitOnly) {
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                }
-            }
-            type.TypeInitializer?.Invoke(null, null);
+        foreach ((FieldInfo field, object value) in initialStatics) {
+            field.SetValue(null, value is Array array ? array.Clone() : value);
         }
         Scenes.endpointUrl = endpoint.url;
         Scenes.Register();
@@ -34,4 +43,17 @@ public abstract class Session {
     }
 
     protected static T Find<T>(string name) => Host.Find<T>(name);
+
+    /// <summary>Loads the level screen and plays its first frame.</summary>
+    protected static void LevelScreen() {
+        Load("_Level Screen");
+        Engine.Frame();
+    }
+
+    /// <summary>Saves the player's settings as a session before this one left them.</summary>
+    protected static void SaveSettings(int normalStars, int perfectStars, float volumeMusic = 1f, float volumeSFX = 1f) {
+        UserSettings settings = UserManager.SharedInstance().userSettings;
+        (settings.normalStars, settings.perfectStars, settings.volumeMusic, settings.volumeSFX) = (normalStars, perfectStars, volumeMusic, volumeSFX);
+        UserManager.SharedInstance().SaveUserSettings();
+    }
 }

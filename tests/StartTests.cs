@@ -7,7 +7,7 @@ public class StartTests : Session {
         Load("_Start Screen");
         Engine.Run(0.5f);
 
-        Find<SplashScreen>("Play").StartApp();
+        Host.Click("Play");
         Engine.Run(0.1f);
 
         Assert.True(Host.SceneIs("_Level Screen"));

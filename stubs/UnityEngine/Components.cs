@@ -123,9 +123,28 @@ namespace UnityEngine.UI {
 
     public class Button : Behaviour {
         public bool interactable = true;
+        public Events.UnityEvent onClick = new Events.UnityEvent();
+
+        /// <summary>The stand-in's own: a player's click, which calls onClick if the button can be pressed.</summary>
+        public void Click() {
+            if (interactable && enabled && gameObject.activeInHierarchy) {
+                onClick.Invoke();
+            }
+        }
     }
 
     public class Slider : Behaviour {
         public float value;
+    }
+}
+
+namespace UnityEngine.Events {
+    public delegate void UnityAction();
+
+    public class UnityEvent {
+        UnityAction calls;
+
+        public void AddListener(UnityAction call) { calls += call; }
+        public void Invoke() { calls?.Invoke(); }
     }
 }
