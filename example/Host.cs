@@ -28,6 +28,16 @@ public static class Host {
         return done();
     }
 
+    /// <summary>Plays frames, a millisecond apart, until done is true or this many real seconds pass (for web requests).</summary>
+    public static bool WaitFor(Func<bool> done, float seconds) {
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < seconds) {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+        return done();
+    }
+
     public static bool SceneIs(string name) => SceneManager.GetActiveScene().name == name;
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();

@@ -45,7 +45,7 @@ public static class Program {
             EndScreen endScreen = LevelManager.instance.endScreenObject.GetComponent<EndScreen>();
             Host.RunUntil(() => endScreen.buttons.activeInHierarchy, 120f);
             Say("End screen: " + endScreen.textToDisplay.text + ", highscore badge " + endScreen.highscore.activeSelf + ", perfect badge " + endScreen.perfect.activeSelf);
-            Host.RunUntil(() => endpoint.Forms().Count > 0, 10f);
+            Host.WaitFor(() => endpoint.Forms().Count > 0, 10f);
             foreach (var form in endpoint.Forms()) {
                 Say("Endpoint stand-in received " + form[1].Value + " with " + (form.Count - 2) + " data fields: " + string.Join(", ", form.Skip(2).Select(f => f.Key + "=" + f.Value)));
             }

@@ -301,7 +301,7 @@ public static class Scenes {
 
     static GameObject AttracteePrefab() {
         GameObject attractee = Make("Attractee", null, Vector3.zero, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(AudioSource));
-        attractee.AddComponent<Rigidbody2D>().drag = 1f;
+        attractee.AddComponent<Rigidbody2D>().drag = 0.5f;
         AttracteeSetup setup = attractee.AddComponent<AttracteeSetup>();
         for (int i = 0; i < setup.pop.Length; i++) {
             setup.pop[i] = Clip("Pop " + (i + 1));

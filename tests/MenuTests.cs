@@ -58,7 +58,7 @@ public class MenuTests : Session {
         Assert.Null(GameObject.Find("Tutorial Hint"));
         GameObject tier1 = GameObject.Find("Tier 1"), tier2 = GameObject.Find("Tier 2");
         Assert.Equal("0", tier1.GetComponent<CheckStars>().starText.text);
-        Assert.False(tier1.transform.GetComponentInChildren<CheckStars>().perfectText.gameObject.activeInHierarchy);
+        Assert.False(tier1.GetComponent<CheckStars>().perfectText.gameObject.activeInHierarchy);
         Assert.True(tier2.GetComponent<CheckStars>().perfectText.gameObject.activeInHierarchy);
         Color unlocked = VariableHolder.ConvertColor(tier1.GetComponent<LevelTierSetup>().goodColor, 0.8f, 0.85f);
         unlocked.a = 0.55f;

@@ -10,8 +10,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Starts each test on a fresh engine and a fresh game, as a new run of the app would, with the example's scenes.</summary>
-public abstract class Session {
-    static readonly WebEndpoint endpoint = new WebEndpoint();
+public abstract class Session : IDisposable {
+    /// <summary>The endpoint stand-in that this test's level scenes report to.</summary>
+    protected readonly WebEndpoint Endpoint = new WebEndpoint();
     static readonly List<(FieldInfo field, object value)> initialStatics = new List<(FieldInfo, object)>();
 
     static Session() {
@@ -30,11 +31,12 @@ public abstract class Session {
         foreach ((FieldInfo field, object value) in initialStatics) {
             field.SetValue(null, value is Array array ? array.Clone() : value);
         }
-        Scenes.endpointUrl = endpoint.url;
+        UnityEngine.Random.InitState(7);
+        Scenes.endpointUrl = Endpoint.url;
         Scenes.Register();
     }
 
-    protected static WebEndpoint Endpoint => endpoint;
+    public void Dispose() => Endpoint.Dispose();
 
     /// <summary>Loads a scene as the engine does at a frame's end, and plays that frame.</summary>
     protected static void Load(string scene) {

@@ -105,7 +105,6 @@ namespace UnityEngine {
             }
             return default;
         }
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
 
         /// <summary>Calls the named method on each script of this object (the host sends OnValidate so).</summary>
         public void SendMessage(string methodName) {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 
 public class WebEndpoint : IDisposable {
@@ -14,6 +15,8 @@ public class WebEndpoint : IDisposable {
     readonly List<List<KeyValuePair<string, string>>> forms = new List<List<KeyValuePair<string, string>>>();
 
     public string url { get; }
+    /// <summary>How many address checks (GETs) it has answered.</summary>
+    public int checks;
 
     /// <summary>Listens on 127.0.0.1 at the port given, or at a free one when it is 0.</summary>
     public WebEndpoint(int port = 0) {
@@ -45,7 +48,9 @@ public class WebEndpoint : IDisposable {
                 return;
             }
             string answer = "OK";
-            if (context.Request.HttpMethod == "POST") {
+            if (context.Request.HttpMethod == "GET") {
+                Interlocked.Increment(ref checks);
+            } else {
                 string body = new StreamReader(context.Request.InputStream).ReadToEnd();
                 List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
                 foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries)) {
