@@ -180,7 +180,7 @@ namespace UnityEngine {
         public Vector3 localPosition { get => local; set => local = value; }
 
         float worldRotation => (parentTransform == null ? 0f : parentTransform.worldRotation) + localEuler.z;
-        Vector3 worldScale => parentTransform == null ? localScale : Scale(parentTransform.worldScale, localScale);
+        internal Vector3 lossyScale => parentTransform == null ? localScale : Scale(parentTransform.lossyScale, localScale);
 
         static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         static Vector3 Rotate(Vector3 v, float degrees) {
@@ -192,13 +192,13 @@ namespace UnityEngine {
 
         /// <summary>World position: the parent's position plus the local position turned and scaled by the parent.</summary>
         public Vector3 position {
-            get => parentTransform == null ? local : parentTransform.position + Rotate(Scale(parentTransform.worldScale, local), parentTransform.worldRotation);
+            get => parentTransform == null ? local : parentTransform.position + Rotate(Scale(parentTransform.lossyScale, local), parentTransform.worldRotation);
             set {
                 if (parentTransform == null) {
                     local = value;
                 } else {
                     Vector3 v = Rotate(value - parentTransform.position, -parentTransform.worldRotation);
-                    Vector3 s = parentTransform.worldScale;
+                    Vector3 s = parentTransform.lossyScale;
                     local = new Vector3(Divide(v.x, s.x), Divide(v.y, s.y), Divide(v.z, s.z));
                 }
             }
@@ -218,13 +218,13 @@ namespace UnityEngine {
             set {
                 Vector3 worldPosition = position;
                 float rotation = worldRotation;
-                Vector3 scale = worldScale;
+                Vector3 scale = lossyScale;
                 parentTransform?.children.Remove(this);
                 parentTransform = value;
                 value?.children.Add(this);
                 position = worldPosition;
                 eulerAngles = new Vector3(localEuler.x, localEuler.y, rotation);
-                Vector3 parentScale = value == null ? Vector3.one : value.worldScale;
+                Vector3 parentScale = value == null ? Vector3.one : value.lossyScale;
                 localScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
             }
         }
