@@ -38,6 +38,9 @@ public static class Host {
         return done();
     }
 
+    /// <summary>The player's shape.</summary>
+    public static Transform Player() => GameObject.FindGameObjectWithTag("Player").transform;
+
     public static bool SceneIs(string name) => SceneManager.GetActiveScene().name == name;
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();

@@ -12,12 +12,12 @@ public static class Program {
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
             Engine.Run(1f);
-            Say("Start screen: " + Count<AttracteeSetup>() + " attractees around the shape at " + Player().position);
+            Say("Start screen: " + Count<AttracteeSetup>() + " attractees around the shape at " + Host.Player().position);
 
-            Vector3 start = Player().position;
+            Vector3 start = Host.Player().position;
             Host.Drag(start, start + new Vector3(1.5f, 1f, 0f), 30);
             Engine.Run(1f);
-            Say("Dragged the shape from " + start + " to " + Player().position);
+            Say("Dragged the shape from " + start + " to " + Host.Player().position);
 
             Host.Click("Play");
             Engine.Frame();
@@ -37,10 +37,10 @@ public static class Program {
             Say("Opened Level 1: " + Scene() + ", " + LevelManager.instance.pointsTotal + " points, " + Count<AttracteeSetup>() + " attractees");
 
             for (int i = 0; i < 3; i++) {
-                Vector3 at = Player().position;
+                Vector3 at = Host.Player().position;
                 Host.Drag(at, at + new Vector3(i == 0 ? -1.2f : i == 1 ? 0.4f : -0.4f, 0.5f, 0f), 40);
             }
-            Say("Dragged the shape in the level to " + Player().position + ", progress " + LevelManager.levelProgress.ToString("F2"));
+            Say("Dragged the shape in the level to " + Host.Player().position + ", progress " + LevelManager.levelProgress.ToString("F2"));
 
             EndScreen endScreen = LevelManager.instance.endScreenObject.GetComponent<EndScreen>();
             Host.RunUntil(() => endScreen.buttons.activeInHierarchy, 120f);
@@ -62,7 +62,6 @@ public static class Program {
 
     static void Say(string line) => Console.WriteLine("> " + line);
     static string Scene() => "scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-    static Transform Player() => GameObject.FindGameObjectWithTag("Player").transform;
     static int Count<T>() => UnityEngine.Object.FindObjectsOfType<T>().Length;
 
     static string Button(LevelMenu level) {

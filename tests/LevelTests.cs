@@ -10,7 +10,6 @@ using Xunit;
 
 /// <summary>Level 1, opened from the level screen of the example's scenes and played there.</summary>
 public class LevelTests : Session {
-    static Transform Player() => GameObject.FindGameObjectWithTag("Player").transform;
     static Transform CameraTransform() => Camera.main.transform;
     static AttracteeSetup[] Attractees() => UnityEngine.Object.FindObjectsOfType<AttracteeSetup>();
     static EndScreen End() => LevelManager.instance.endScreenObject.GetComponent<EndScreen>();
@@ -24,7 +23,7 @@ public class LevelTests : Session {
     }
 
     /// <summary>Drags the shape to the left, where the level's obstacles do not reach.</summary>
-    static void SteerClear() => Host.Drag(Player().position, Player().position + new Vector3(-1.2f, 0.5f, 0f), 20);
+    static void SteerClear() => Host.Drag(Host.Player().position, Host.Player().position + new Vector3(-1.2f, 0.5f, 0f), 20);
 
     /// <summary>Puts attractees on the danger zone's edge, once it has come in, and lets them pop.</summary>
     static void Endanger(params AttracteeSetup[] attractees) {
@@ -44,7 +43,7 @@ public class LevelTests : Session {
         Assert.Equal((10f, 6f), (manager.pointsTotal, manager.pointsStar));
         Color player = VariableHolder.ConvertColor(new Color(0.43f, 0.69f, 0.28f), 1f, 0.9f);
         player.a = 0.6f;
-        Assert.Equal(player, Player().GetComponent<SpriteRenderer>().color);
+        Assert.Equal(player, Host.Player().GetComponent<SpriteRenderer>().color);
         Assert.Equal(new Color(0.43f, 0.69f, 0.28f), manager.attracteeColor);
         Assert.Equal(new Color(0.69f, 0.25f, 0.25f), manager.dangerZoneColorA);
         Assert.Equal(manager.backgroundStartColor, Camera.main.GetComponentInChildren<SpriteRenderer>().color);
@@ -92,12 +91,12 @@ public class LevelTests : Session {
     [Fact]
     public void TheShapeKeepsItsScreenPlaceAboveTheBottomAndAttracteesStayNearTheView() {
         OpenLevel();
-        Host.Drag(Player().position, Player().position + new Vector3(0.5f, -5f, 0f), 10);
-        Assert.Equal(new Vector3(0.5f, -3.85f, 0f), Player().position);
-        Vector2 onScreen = Camera.main.WorldToScreenPoint(Player().position);
+        Host.Drag(Host.Player().position, Host.Player().position + new Vector3(0.5f, -5f, 0f), 10);
+        Assert.Equal(new Vector3(0.5f, -3.85f, 0f), Host.Player().position);
+        Vector2 onScreen = Camera.main.WorldToScreenPoint(Host.Player().position);
         Engine.Run(4f);
         Assert.True(CameraTransform().position.y > 1f);
-        Assert.True((onScreen - (Vector2)Camera.main.WorldToScreenPoint(Player().position)).magnitude < 0.5f);
+        Assert.True((onScreen - (Vector2)Camera.main.WorldToScreenPoint(Host.Player().position)).magnitude < 0.5f);
 
         AttracteeSetup straying = Attractees()[0];
         straying.transform.position = new Vector3(10f, CameraTransform().position.y + 20f, 0f);
@@ -163,7 +162,7 @@ public class LevelTests : Session {
         Assert.True(Host.RunUntil(() => sliding.position.x == 2f, 3f));
         Assert.True(Host.RunUntil(() => sliding.position.x < 2f, 2f));
 
-        Assert.True(Host.RunUntil(() => Player().position.y + 0.48f >= 12f, 30f));
+        Assert.True(Host.RunUntil(() => Host.Player().position.y + 0.48f >= 12f, 30f));
         Assert.Equal(18f, falling.position.y);
         Engine.Run(1.2f);
         Assert.Equal(16f, falling.position.y, 3);

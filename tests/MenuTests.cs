@@ -5,9 +5,8 @@ using Xunit;
 
 /// <summary>The start screen and the level screen, played from the example's scenes.</summary>
 public class MenuTests : Session {
-    static Transform Player() => GameObject.FindGameObjectWithTag("Player").transform;
 
-    static float MeanDistanceToPlayer() => Object.FindObjectsOfType<AttracteeSetup>().Average(a => (a.transform.position - Player().position).magnitude);
+    static float MeanDistanceToPlayer() => Object.FindObjectsOfType<AttracteeSetup>().Average(a => (a.transform.position - Host.Player().position).magnitude);
 
     static LevelMenu Level(string name) => Find<LevelMenu>(name);
 
@@ -16,11 +15,11 @@ public class MenuTests : Session {
         Load("_Start Screen");
         Engine.Run(0.5f);
         Assert.Equal(60, Application.targetFrameRate);
-        Assert.Equal(new Color(0.9f, 0.6f, 0.2f), Player().GetComponent<SpriteRenderer>().color);
+        Assert.Equal(new Color(0.9f, 0.6f, 0.2f), Host.Player().GetComponent<SpriteRenderer>().color);
         Assert.True(Object.FindObjectsOfType<AttracteeSetup>().Length > 0);
 
-        Host.Drag(Player().position, Player().position + new Vector3(2f, 1f, 0f), 10);
-        Assert.Equal(new Vector3(2f, -1f, 0f), Player().position);
+        Host.Drag(Host.Player().position, Host.Player().position + new Vector3(2f, 1f, 0f), 10);
+        Assert.Equal(new Vector3(2f, -1f, 0f), Host.Player().position);
         float distance = MeanDistanceToPlayer();
         Engine.Run(2f);
         Assert.True(MeanDistanceToPlayer() < distance / 2f);
@@ -30,7 +29,7 @@ public class MenuTests : Session {
     public void ATouchDragMovesTheShapeFromWhereItWasGrabbed() {
         Load("_Start Screen");
         Engine.Run(0.1f);
-        Vector2 grab = Camera.main.WorldToScreenPoint(Player().position + new Vector3(0.3f, 0f, 0f));
+        Vector2 grab = Camera.main.WorldToScreenPoint(Host.Player().position + new Vector3(0.3f, 0f, 0f));
         Input.touches = new[] { new Touch { fingerId = 3, phase = TouchPhase.Began, position = grab } };
         Engine.Frame();
         Input.touches = new[] { new Touch { fingerId = 3, phase = TouchPhase.Moved, position = grab + new Vector2(54f, 96f) } };
@@ -39,7 +38,7 @@ public class MenuTests : Session {
         Engine.Frame();
         Input.touches = new Touch[0];
         Engine.Run(0.1f);
-        Assert.Equal(new Vector3(0.5625f, -1f, 0f), Player().position);
+        Assert.Equal(new Vector3(0.5625f, -1f, 0f), Host.Player().position);
     }
 
     [Fact]

@@ -48,7 +48,7 @@ public class TutorialTests : Session {
         Engine.Run(1f);
         Assert.Equal(0f, CameraTransform().position.y);
         Assert.False(Find<BoxCollider2D>("Danger Edge").enabled);
-        Transform player = GameObject.FindGameObjectWithTag("Player").transform;
+        Transform player = Host.Player();
         Host.Drag(player.position, player.position + new Vector3(-1.2f, 0.5f, 0f), 20);
         Engine.Run(0.5f);
         Assert.True(Find<BoxCollider2D>("Danger Edge").enabled);
