@@ -145,6 +145,7 @@ public static class Scenes {
     static VolumeSlider VolumeSlider(string name, Transform parent) {
         VolumeSlider slider = Make(name, parent, Vector3.zero, typeof(RectTransform), typeof(Slider), typeof(AudioSource)).AddComponent<VolumeSlider>();
         slider.sfxVolume = new[] { Clip("Volume 1"), Clip("Volume 2") };
+        slider.GetComponent<Slider>().onValueChanged.AddListener(value => slider.NewValue());
         return slider;
     }
 

@@ -183,34 +183,35 @@ public class MenuTests : Session {
     }
 
     [Fact]
-    public void SettingsStartAtTheSavedVolumesAndAreSavedOnClose() {
+    public void SettingsStartAtTheSavedVolumesFollowTheSlidersAndAreSavedOnClose() {
         SaveSettings(0, 0, 0.4f, 0.6f);
         LevelScreen();
         Assert.Null(GameObject.Find("Settings"));
         Host.Click("Settings Button");
         Engine.Frame();
         SettingsMenu settings = Find<SettingsMenu>("Settings");
-        VolumeSlider music = Find<VolumeSlider>("Music"), effects = Find<VolumeSlider>("Effects");
-        Assert.Equal((0.4f, 0.6f), (music.GetComponent<Slider>().value, effects.GetComponent<Slider>().value));
+        Slider music = Find<Slider>("Music"), effects = Find<Slider>("Effects");
+        Assert.Equal((0.4f, 0.6f), (music.value, effects.value));
+        UserSettings current = UserManager.SharedInstance().userSettings;
+        Assert.Equal((0.4f, 0.6f), (current.volumeMusic, current.volumeSFX));
+        Assert.Empty(effects.GetComponent<AudioSource>().playedOneShots);
 
-        effects.GetComponent<Slider>().value = 0.3f;
-        effects.NewValue();
+        effects.value = 0.3f;
         Engine.Run(0.2f);
-        effects.NewValue();
-        effects.NewValue();
+        effects.value = 0.5f;
+        effects.value = 0.7f;
         Engine.Run(0.2f);
-        effects.NewValue();
-        Assert.Equal(0.3f, UserManager.SharedInstance().userSettings.volumeSFX);
+        effects.value = 0.9f;
+        Assert.Equal(0.9f, current.volumeSFX);
         Assert.Equal(2, effects.GetComponent<AudioSource>().playedOneShots.Count);
 
-        music.GetComponent<Slider>().value = 0.2f;
-        music.NewValue();
+        music.value = 0.15f;
         Engine.Frame();
-        Assert.Equal(0.2f, Find<AudioSource>("Menu Music").volume);
+        Assert.Equal(0.15f, Find<AudioSource>("Menu Music").volume);
         Host.Click("Close", "Settings");
         Assert.False(settings.gameObject.activeSelf);
         UserSettings saved = (UserSettings)SaveLoad.Load("UserSettings");
-        Assert.Equal((0.2f, 0.3f), (saved.volumeMusic, saved.volumeSFX));
+        Assert.Equal((0.15f, 0.9f), (saved.volumeMusic, saved.volumeSFX));
     }
 
     [Fact]

@@ -134,17 +134,36 @@ namespace UnityEngine.UI {
     }
 
     public class Slider : Behaviour {
-        public float value;
+        public Events.UnityEvent<float> onValueChanged = new Events.UnityEvent<float>();
+        float current;
+
+        public float value {
+            get { return current; }
+            set {
+                if (current != value) {
+                    current = value;
+                    onValueChanged.Invoke(value);
+                }
+            }
+        }
     }
 }
 
 namespace UnityEngine.Events {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent {
         UnityAction calls;
 
         public void AddListener(UnityAction call) { calls += call; }
         public void Invoke() { calls?.Invoke(); }
+    }
+
+    public class UnityEvent<T0> {
+        UnityAction<T0> calls;
+
+        public void AddListener(UnityAction<T0> call) { calls += call; }
+        public void Invoke(T0 arg0) { calls?.Invoke(arg0); }
     }
 }
