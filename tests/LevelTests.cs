@@ -10,16 +10,12 @@ using Xunit;
 
 /// <summary>Level 1, opened from the level screen of the example's scenes and played there.</summary>
 public class LevelTests : Session {
-    static Transform CameraTransform() => Camera.main.transform;
     static AttracteeSetup[] Attractees() => UnityEngine.Object.FindObjectsOfType<AttracteeSetup>();
     static EndScreen End() => LevelManager.instance.endScreenObject.GetComponent<EndScreen>();
 
     static void OpenLevel() {
         PlayerPrefs.SetInt("tier_1_isActive", 1);
-        LevelScreen();
-        Host.Click("Level 1");
-        Assert.True(Host.RunUntil(() => Host.SceneIs("Level 1"), 3f));
-        Engine.Frame();
+        Open("Level 1");
     }
 
     /// <summary>Drags the shape to the left, where the level's obstacles do not reach.</summary>

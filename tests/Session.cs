@@ -52,6 +52,16 @@ public abstract class Session : IDisposable {
         Engine.Frame();
     }
 
+    /// <summary>Opens a level (or the tutorial) with its button on the level screen and plays its first frame.</summary>
+    protected static void Open(string level) {
+        LevelScreen();
+        Host.Click(level);
+        Assert.True(Host.RunUntil(() => Host.SceneIs(level), 3f));
+        Engine.Frame();
+    }
+
+    protected static Transform CameraTransform() => Camera.main.transform;
+
     /// <summary>Saves the player's settings as a session before this one left them.</summary>
     protected static void SaveSettings(int normalStars, int perfectStars, float volumeMusic = 1f, float volumeSFX = 1f) {
         UserSettings settings = UserManager.SharedInstance().userSettings;

@@ -4,15 +4,6 @@ using Xunit;
 
 /// <summary>The tutorial, opened from the level screen, and the editor's helpers, on the example's scenes.</summary>
 public class TutorialTests : Session {
-    static Transform CameraTransform() => Camera.main.transform;
-
-    static void OpenTutorial() {
-        LevelScreen();
-        Host.Click("Tutorial");
-        Assert.True(Host.RunUntil(() => Host.SceneIs("Tutorial"), 3f));
-        Engine.Frame();
-    }
-
     static void Tap() {
         Input.mouseButtonHeld = true;
         Engine.Frame();
@@ -32,7 +23,7 @@ public class TutorialTests : Session {
 
     [Fact]
     public void TheTutorialWalksThroughItsStepsAndIsSavedAsComplete() {
-        OpenTutorial();
+        Open("Tutorial");
         Assert.False(LevelManager.instance.tutorialPlay);
         Assert.True(Host.RunUntil(() => Shown() == "welcome", 1f));
         Tap();
@@ -77,7 +68,7 @@ public class TutorialTests : Session {
 
     [Fact]
     public void TheKeysOneToFiveCallTheTutorialStepsDirectly() {
-        OpenTutorial();
+        Open("Tutorial");
         LevelManager manager = LevelManager.instance;
         CameraMovement camera = Camera.main.GetComponent<CameraMovement>();
         foreach ((KeyCode key, System.Func<bool> done) in new (KeyCode, System.Func<bool>)[] {
