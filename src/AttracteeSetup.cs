@@ -124,7 +124,9 @@ public class AttracteeSetup : MonoBehaviour {
     /// destroyTime the body grows to destroySize times its scale and its alpha falls to zero.
     /// </summary>
     private IEnumerator WhenDestroyed() {
-        myAudio.PlayOneShot( pop[ Random.Range( 0, pop.Length ) ], UserManager.SharedInstance().userSettings.volumeSFX );
+        if( myAudio != null ) {
+            myAudio.PlayOneShot( pop[ Random.Range( 0, pop.Length ) ], UserManager.SharedInstance().userSettings.volumeSFX );
+        }
         movementActive = false;
         GetComponent<Collider2D>().enabled = false;
         myRigid.velocity = Vector2.zero;

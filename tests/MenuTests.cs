@@ -26,6 +26,19 @@ public class MenuTests : Session {
     }
 
     [Fact]
+    public void WithNoGoalAnAttracteeThatTouchesDangerPopsOnce() {
+        Load("_Start Screen");
+        Engine.Run(0.5f);
+        AttracteeSetup attractee = Object.FindObjectsOfType<AttracteeSetup>()[0];
+        float value = LevelManager.attracteeValue - attractee.transform.localScale.x;
+        attractee.transform.position = new Vector3(2f, 3f, 0f);
+        new GameObject("Danger", typeof(BoxCollider2D)) { tag = "Danger" }.transform.position = attractee.transform.position;
+        Engine.Run(1f);
+        Assert.False(attractee);
+        Assert.Equal(value, LevelManager.attracteeValue, 3);
+    }
+
+    [Fact]
     public void ATouchDragMovesTheShapeFromWhereItWasGrabbed() {
         Load("_Start Screen");
         Engine.Run(0.1f);

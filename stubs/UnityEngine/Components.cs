@@ -90,8 +90,14 @@ namespace UnityEngine {
         public readonly List<AudioClip> playedOneShots = new List<AudioClip>();
 
         public void Play() { isPlaying = true; }
-        public void PlayOneShot(AudioClip clip) { playedOneShots.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { playedOneShots.Add(clip); }
+        public void PlayOneShot(AudioClip clip) {
+            // As in Unity, a destroyed source can no longer be played.
+            if (destroyed) {
+                throw new MissingReferenceException("The AudioSource has been destroyed but is still being accessed.");
+            }
+            playedOneShots.Add(clip);
+        }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
     }
 
     public class Animator : Behaviour {

@@ -47,6 +47,11 @@ namespace UnityEngine {
         public override string ToString() => name;
     }
 
+    /// <summary>Thrown when a destroyed object is used.</summary>
+    public class MissingReferenceException : Exception {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object {
         internal readonly List<Component> components = new List<Component>();
         internal bool isPrefab, keepOnLoad;
