@@ -60,9 +60,8 @@ public class ConnectToMySQL : MonoBehaviour {
         for( int i = 0; i < field.Length; i++ ) {
             form.AddField( field[ i ], value[ i ] );
         }
-        // All requests share the static www field, so a newer request replaces the reference to an
-        // older one.
-        www = new WWW( url, form );
+        // Each request keeps its own www, so a newer request does not replace an older one's answer.
+        WWW www = new WWW( url, form );
 
         yield return www;
 
@@ -78,7 +77,7 @@ public class ConnectToMySQL : MonoBehaviour {
         form.AddField( "unitySecurityCode", securityCode );
         form.AddField( "unityFunction", function );
         form.AddField( field, value );
-        www = new WWW( url, form );
+        WWW www = new WWW( url, form );
 
         yield return www;
 
@@ -87,7 +86,7 @@ public class ConnectToMySQL : MonoBehaviour {
         yield return null;
         dataReceived = false;
 
-        print( "Response: " + response );
+        print( "Response: " + www.text );
     }
     public void UploadData( string function, string[] fieldName, string[] fieldValue ) {
         // Values are matched to fields by index, so both arrays must have the same length.

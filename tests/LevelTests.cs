@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Analytics;
@@ -327,6 +329,20 @@ public class LevelTests : Session {
             Assert.Equal(new[] { "The arrays has to be of same length!", "The fieldName and fieldValue can not be empty!" }, Lines(errors));
         } finally {
             Console.SetError(standardError);
+        }
+    }
+
+    [Fact]
+    public void AnUploadReadsItsOwnAnswerWhenAnotherStartsBeforeItEnds() {
+        OpenLevel();
+        using (TcpListener silent = new TcpListener(IPAddress.Loopback, 0)) {
+            silent.Start();
+            ConnectToMySQL.instance.UploadData("uploadData", new[] { "levelID", "retries" }, new[] { "1", "0" });
+            // The second upload goes to a server that has not answered yet.
+            ConnectToMySQL.instance.url = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/";
+            ConnectToMySQL.instance.UploadData("uploadData", "levelID", "2");
+            Assert.True(Host.WaitFor(() => ConnectToMySQL.dataReceived, 5f));
+            Assert.Equal("Received 4 fields", ConnectToMySQL.response);
         }
     }
 
