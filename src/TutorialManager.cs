@@ -59,6 +59,7 @@ public class TutorialManager : MonoBehaviour {
                         canTap = false;
                         activeTextBox.SetActive (false);
                         canShowTextBox = true;
+                        break;
                     }
                 }
             }

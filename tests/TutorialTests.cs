@@ -28,7 +28,11 @@ public class TutorialTests : Session {
         Assert.True(Host.RunUntil(() => Shown() == "welcome", 1f));
         Tap();
         Assert.Equal("welcome", Shown());
-        TapThrough("welcome");
+        // Two fingers that touch down in the same frame are one tap.
+        Engine.Run(1f);
+        Input.touches = new[] { new Touch { fingerId = 0, phase = TouchPhase.Began }, new Touch { fingerId = 1, phase = TouchPhase.Began } };
+        Engine.Frame();
+        Input.touches = new Touch[0];
         Engine.Run(0.5f);
         Assert.Equal("intro 01", Shown());
         Assert.True(LevelManager.instance.tutorialPlay);
