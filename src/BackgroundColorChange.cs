@@ -16,7 +16,7 @@ public class BackgroundColorChange : MonoBehaviour
         // Waits one frame so LevelManager.instance and its colours are set before they are read.
         yield return null;
         startColor = LevelManager.instance.backgroundStartColor;
-        deltaColor = sprtRend.color-LevelManager.instance.backgroundEndColor;
+        deltaColor = startColor-LevelManager.instance.backgroundEndColor;
         StartCoroutine(ChangeColor());
     }
 
