@@ -10,9 +10,9 @@ public class SetColor : MonoBehaviour
     public bool isDangerousWall;
     public bool isDangerZone;
     SpriteRenderer sprtRend;
-    bool varA;
-    bool varB;
-    bool varC;
+    bool wasWall;
+    bool wasDangerousWall;
+    bool wasDangerZone;
 
     System.Collections.IEnumerator Start()
     {
@@ -43,9 +43,10 @@ public class SetColor : MonoBehaviour
 
     void OnValidate()
     {
-        // varA to varC keep the last values, so only a flag just switched on clears the other two,
-        // making the three flags mutually exclusive in the editor.
-        if (isWall != false && isWall != varA)
+        // wasWall, wasDangerousWall and wasDangerZone keep the last values, so only a flag just
+        // switched on clears the other two, making the three flags mutually exclusive in the
+        // editor.
+        if (isWall && isWall != wasWall)
         {
             isDangerousWall = false;
             isDangerZone = false;
@@ -53,21 +54,21 @@ public class SetColor : MonoBehaviour
             // Editor preview color only; Start overwrites it with the level's colors.
             GetComponent<SpriteRenderer>().color = new Color32(109, 176, 70, 255);
         }
-        if (isDangerousWall != false && isDangerousWall != varB)
+        if (isDangerousWall && isDangerousWall != wasDangerousWall)
         {
             isWall = false;
             isDangerZone = false;
             gameObject.tag = "Danger";
             GetComponent<SpriteRenderer>().color = new Color32(174, 76, 76, 255);
         }
-        if (isDangerZone != false && isDangerZone != varC)
+        if (isDangerZone && isDangerZone != wasDangerZone)
         {
             isWall = false;
             isDangerousWall = false;
         }
 
-        varA = isWall;
-        varB = isDangerousWall;
-        varC = isDangerZone;
+        wasWall = isWall;
+        wasDangerousWall = isDangerousWall;
+        wasDangerZone = isDangerZone;
     }
 }
