@@ -23,9 +23,9 @@ public class Ads : MonoBehaviour {
     private void Update() {
         if (countTime) {
             timer += Time.deltaTime;
-            string diplay = timer.ToString ("F2") + " / " + minTimeBetweenAds.ToString ("F2");
+            string display = timer.ToString ("F2") + " / " + minTimeBetweenAds.ToString ("F2");
             if (timer >= minTimeBetweenAds) {
-                diplay += " - Ads active";
+                display += " - Ads active";
             }
         }
     }
