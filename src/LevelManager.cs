@@ -371,7 +371,7 @@ public class LevelManager : MonoBehaviour {
 			position.x += spawnOffsetX;
 		}
 		position.y += Random.Range(-0.3f, 0.3f);
-		GameObject clone = Instantiate (attracteePrefab, position, Quaternion.identity) as GameObject;
+		GameObject clone = Instantiate (attracteePrefab, position, Quaternion.identity);
 		clone.transform.localScale = Vector3.one * size;
 		clone.name = "Attractee (" + size.ToString("F2") + ")";
 		clone.GetComponent<Rigidbody2D> ().mass = size;

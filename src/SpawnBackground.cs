@@ -51,7 +51,7 @@ public class SpawnBackground : MonoBehaviour
         if(spawnPos.y < endPosition)
         {
             spawnPos.x += Random.Range(-2f, 2f);
-            GameObject go = Instantiate(objectToSpawn, spawnPos, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(objectToSpawn, spawnPos, Quaternion.identity);
             go.transform.eulerAngles = Vector3.forward * Random.Range(0f, 360f);
             go.transform.localScale *= Random.Range(1f, 3f);
         }

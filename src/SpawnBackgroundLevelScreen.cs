@@ -47,7 +47,7 @@ public class SpawnBackgroundLevelScreen : MonoBehaviour
             oddEven++;
 
             // Each prefab must carry BackgroundSpeed; gameObjects must be non-empty.
-            GameObject newGO = Instantiate(gameObjects[Random.Range(0, gameObjects.Length)], spawnPos, Quaternion.identity) as GameObject;
+            GameObject newGO = Instantiate(gameObjects[Random.Range(0, gameObjects.Length)], spawnPos, Quaternion.identity);
             Vector2 speedGO = Vector2.zero;
             speedGO.x = Random.Range(speedX.min, speedX.max);
             speedGO.y = Random.Range(speedY.min, speedY.max);
