@@ -26,33 +26,33 @@ public class LevelMenuBackgroundColor : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		int previous = colorLength - 1;
+		int segment = colorLength - 1;
 		// Searching from the top down leaves the lowest entry whose coordinate is above the
 		// current position.
 		for (int f = colorLength-1; f >= 0; f--) {
 			if(rectTrans.anchoredPosition.y < bgColor [f].coordinate) {
-				previous = f;
+				segment = f;
 			}
 		}
-		Color value1;
-		float value2;
+		Color fromColor;
+		float blend;
 		Color add;
 
-		if (previous == 0) {
-			value1 = startColor;
+		if (segment == 0) {
+			fromColor = startColor;
 			// In the first segment, the blend runs from startColor at position 0.
-			value2 = rectTrans.anchoredPosition.y / bgColor [previous].coordinate;
-			add = bgColor [previous].color - startColor;
+			blend = rectTrans.anchoredPosition.y / bgColor [segment].coordinate;
+			add = bgColor [segment].color - startColor;
 		} else {
-			value1 = bgColor [previous - 1].color;
-			value2 = (rectTrans.anchoredPosition.y - bgColor [previous - 1].coordinate) / (bgColor [previous].coordinate - bgColor [previous - 1].coordinate);
-			add = bgColor [previous].color - bgColor [previous-1].color;
+			fromColor = bgColor [segment - 1].color;
+			blend = (rectTrans.anchoredPosition.y - bgColor [segment - 1].coordinate) / (bgColor [segment].coordinate - bgColor [segment - 1].coordinate);
+			add = bgColor [segment].color - bgColor [segment-1].color;
 		}
 		// Clamping holds the colour at the end colour past the last coordinate.
-		value2 = value2 > 1.0f ? 1.0f : value2;
-		value2 = value2 < 0.0f ? 0.0f : value2;
+		blend = blend > 1.0f ? 1.0f : blend;
+		blend = blend < 0.0f ? 0.0f : blend;
 
-		colorToUse = value1 + add * value2;
+		colorToUse = fromColor + add * blend;
 		sprtRend.color = colorToUse;
 	}
 }
