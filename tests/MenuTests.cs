@@ -247,8 +247,7 @@ public class MenuTests : Session {
         PlayMusic levelMusic = Object.FindObjectsOfType<PlayMusic>().Single();
         Assert.Equal("Level Music", levelMusic.name);
 
-        Load("_Level Screen");
-        Engine.Frame();
+        LevelScreen();
         Assert.False(levelMusic);
     }
 

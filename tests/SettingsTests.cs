@@ -3,12 +3,7 @@ using Xunit;
 public class SettingsTests : Session {
     [Fact]
     public void SavedSettingsComeBackFromSaveLoad() {
-        UserSettings settings = UserManager.SharedInstance().userSettings;
-        settings.normalStars = 3;
-        settings.perfectStars = 1;
-        settings.volumeMusic = 0.25f;
-        settings.volumeSFX = 0.5f;
-        UserManager.SharedInstance().SaveUserSettings();
+        SaveSettings(3, 1, 0.25f, 0.5f);
 
         UserSettings loaded = (UserSettings)SaveLoad.Load("UserSettings");
         Assert.Equal(3, loaded.normalStars);

@@ -65,8 +65,7 @@ public class TutorialTests : Session {
         Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("Tutorial_complete") == 1, 20f));
         Assert.True(LevelManager.pointsEarned >= LevelManager.instance.pointsStar);
 
-        Load("_Level Screen");
-        Engine.Frame();
+        LevelScreen();
         Assert.Null(GameObject.Find("Tutorial Hint"));
     }
 
