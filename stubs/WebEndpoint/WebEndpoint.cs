@@ -55,7 +55,7 @@ public class WebEndpoint : IDisposable {
                 List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
                 foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries)) {
                     string[] parts = pair.Split('=', 2);
-                    form.Add(new KeyValuePair<string, string>(Decode(parts[0]), parts.Length > 1 ? Decode(parts[1]) : string.Empty));
+                    form.Add(new KeyValuePair<string, string>(WebUtility.UrlDecode(parts[0]), parts.Length > 1 ? WebUtility.UrlDecode(parts[1]) : string.Empty));
                 }
                 lock (forms) {
                     forms.Add(form);
@@ -69,8 +69,6 @@ public class WebEndpoint : IDisposable {
             context.Response.Close();
         }
     }
-
-    static string Decode(string text) => WebUtility.UrlDecode(text);
 
     public void Dispose() {
         listener.Close();
